@@ -373,7 +373,7 @@ namespace Crestron.SimplSharp.Reflection
                 var assembly = Create(System.Reflection.Assembly.Load(assemblyRef._AssemblyName));
                 if (assembly == null)
                     return null;
-                if (Crestron.SimplSharp.SandboxServices.SandboxService.IsBlackListed(assembly._Assembly))
+                if (SandboxServices.SandboxService.IsBlackListed(assembly._Assembly))
                 {
                     throw new RestrictionViolationException(assembly._Assembly.ToString());
                 }
@@ -401,7 +401,7 @@ namespace Crestron.SimplSharp.Reflection
                 var assembly = Create(System.Reflection.Assembly.Load(assemblyString));
                 if (assembly == null)
                     return null;
-                if (Crestron.SimplSharp.SandboxServices.SandboxService.IsBlackListed(assembly._Assembly))
+                if (SandboxServices.SandboxService.IsBlackListed(assembly._Assembly))
                 {
                     throw new RestrictionViolationException(assembly._Assembly.ToString());
                 }
@@ -428,7 +428,7 @@ namespace Crestron.SimplSharp.Reflection
                 var assembly = Create(System.Reflection.Assembly.LoadFrom(assemblyFile));
                 if (assembly == null)
                     return null;
-                if (Crestron.SimplSharp.SandboxServices.SandboxService.IsBlackListed(assembly._Assembly))
+                if (SandboxServices.SandboxService.IsBlackListed(assembly._Assembly))
                 {
                     throw new RestrictionViolationException(assembly._Assembly.ToString());
                 }

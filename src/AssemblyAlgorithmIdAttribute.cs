@@ -16,7 +16,7 @@ namespace Crestron.SimplSharp.Reflection
 
         public AssemblyAlgorithmIdAttribute(AssemblyHashAlgorithm algorithmId) 
         {
-            _AssemblyAlgorithmIdAttribute = new System.Reflection.AssemblyAlgorithmIdAttribute(algorithmId);
+            _AssemblyAlgorithmIdAttribute = new System.Reflection.AssemblyAlgorithmIdAttribute((System.Configuration.Assemblies.AssemblyHashAlgorithm)algorithmId);
         }
         /// <summary>
         /// The uint overload and the AlgorithmId property are marked CLSCompliant(false) because

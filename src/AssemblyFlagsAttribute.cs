@@ -16,7 +16,7 @@ namespace Crestron.SimplSharp.Reflection
 
         public AssemblyFlagsAttribute(AssemblyNameFlags assemblyFlags)
         {
-            _AssemblyFlagsAttribute = new System.Reflection.AssemblyFlagsAttribute(assemblyFlags);
+            _AssemblyFlagsAttribute = new System.Reflection.AssemblyFlagsAttribute((System.Reflection.AssemblyNameFlags)assemblyFlags);
         }
         [CLSCompliant(false)]
         public int AssemblyFlags

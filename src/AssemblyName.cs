@@ -125,8 +125,8 @@ namespace Crestron.SimplSharp.Reflection
         }
         public AssemblyNameFlags Flags
         {
-            get { return _AssemblyName.Flags; }
-            set { _AssemblyName.Flags = value; }
+            get { return (AssemblyNameFlags)_AssemblyName.Flags; }
+            set { _AssemblyName.Flags = (System.Reflection.AssemblyNameFlags)value; }
         }
 
         public string FullName
@@ -144,8 +144,8 @@ namespace Crestron.SimplSharp.Reflection
 
         public AssemblyHashAlgorithm HashAlgorithm
         {
-            get { return _AssemblyName.HashAlgorithm; }
-            set { _AssemblyName.HashAlgorithm = value; }
+            get { return (AssemblyHashAlgorithm)_AssemblyName.HashAlgorithm; }
+            set { _AssemblyName.HashAlgorithm = (System.Configuration.Assemblies.AssemblyHashAlgorithm)value; }
         }
         public string Name
         {
@@ -159,8 +159,8 @@ namespace Crestron.SimplSharp.Reflection
         }
         public AssemblyVersionCompatibility VersionCompatibility
         {
-            get { return _AssemblyName.VersionCompatibility; }
-            set { _AssemblyName.VersionCompatibility = value; }
+            get { return (AssemblyVersionCompatibility)_AssemblyName.VersionCompatibility; }
+            set { _AssemblyName.VersionCompatibility = (System.Configuration.Assemblies.AssemblyVersionCompatibility)value; }
         }
         public object Clone()
         {

@@ -61,7 +61,7 @@ namespace Crestron.SimplSharp.Reflection
 
         public override TypeAttributes Attributes
         {
-            get { return _Type.Attributes; }
+            get { return (TypeAttributes)_Type.Attributes; }
         }
 
         public override CType BaseType
@@ -347,7 +347,7 @@ namespace Crestron.SimplSharp.Reflection
 		localBinder = new BinderInverseWrapper(binder);
             }
             var constructor =
-                MemberInfo.Create<ConstructorInfoImpl>(_Type.GetConstructor(bindingAttr, localBinder,
+                MemberInfo.Create<ConstructorInfoImpl>(_Type.GetConstructor((System.Reflection.BindingFlags)bindingAttr, localBinder,
                 localTypes, localModifiers));
             if (constructor == null)
             {
@@ -375,13 +375,13 @@ namespace Crestron.SimplSharp.Reflection
                     constructors[j] = MemberInfo.Create<ConstructorInfoImpl>(infos[i]);
                     j++;
                 }
-            } return constructors;            
+            } Array.Resize(ref constructors, j); return constructors;            
         }
         public override ConstructorInfo[] GetConstructors(BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
             var i = 0;
-            var infos = _Type.GetConstructors(bindingAttr);
+            var infos = _Type.GetConstructors((System.Reflection.BindingFlags)bindingAttr);
             if (infos == null)
             {
                 return null;
@@ -395,6 +395,7 @@ namespace Crestron.SimplSharp.Reflection
                     i++;
                 }
             }            
+            Array.Resize(ref constructors, i);
             return constructors;
         }
         public override MemberInfo[] GetDefaultMembers()
@@ -429,7 +430,7 @@ namespace Crestron.SimplSharp.Reflection
         public override EventInfo GetEvent(string name, BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-            var info = _Type.GetEvent(name, bindingAttr);
+            var info = _Type.GetEvent(name, (System.Reflection.BindingFlags)bindingAttr);
             if (info == null)
             {
                 return null;
@@ -454,7 +455,7 @@ namespace Crestron.SimplSharp.Reflection
         public override EventInfo[] GetEvents(BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-            var eventInfos = _Type.GetEvents(bindingAttr);
+            var eventInfos = _Type.GetEvents((System.Reflection.BindingFlags)bindingAttr);
             if (eventInfos == null)
             {
                 return null;
@@ -479,7 +480,7 @@ namespace Crestron.SimplSharp.Reflection
         public override FieldInfo GetField(string name, BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-            var info = _Type.GetField(name, bindingAttr);
+            var info = _Type.GetField(name, (System.Reflection.BindingFlags)bindingAttr);
             if (info == null)
             {
                 return null;
@@ -504,7 +505,7 @@ namespace Crestron.SimplSharp.Reflection
         public override FieldInfo[] GetFields(BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-            var fieldInfos = _Type.GetFields(bindingAttr);
+            var fieldInfos = _Type.GetFields((System.Reflection.BindingFlags)bindingAttr);
             if (fieldInfos == null)
             {
                 return null;
@@ -581,7 +582,7 @@ namespace Crestron.SimplSharp.Reflection
         public override MemberInfo[] GetMember(string name, BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-            var memberInfos = _Type.GetMember(name, bindingAttr);
+            var memberInfos = _Type.GetMember(name, (System.Reflection.BindingFlags)bindingAttr);
             if (memberInfos == null)
             {
                 return null;
@@ -610,7 +611,7 @@ namespace Crestron.SimplSharp.Reflection
         public override MemberInfo[] GetMembers(BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-            var memberInfos = _Type.GetMembers(bindingAttr);
+            var memberInfos = _Type.GetMembers((System.Reflection.BindingFlags)bindingAttr);
             if (memberInfos == null)
             {
                 return null;
@@ -649,7 +650,7 @@ namespace Crestron.SimplSharp.Reflection
             try
             {
                 bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-                var info = MemberInfo.Create<MethodInfoImpl>(_Type.GetMethod(name, bindingAttr)); if (info == null)
+                var info = MemberInfo.Create<MethodInfoImpl>(_Type.GetMethod(name, (System.Reflection.BindingFlags)bindingAttr)); if (info == null)
                 {
                     return null;
                 }
@@ -807,7 +808,7 @@ namespace Crestron.SimplSharp.Reflection
                 }
                 var info =
                     MemberInfo.Create<MethodInfoImpl>(_Type.GetMethod(name,
-                    bindingAttr, localBinder,
+                    (System.Reflection.BindingFlags)bindingAttr, localBinder,
                     localTypes,
                     localModifiers));
                 if (info == null)
@@ -873,8 +874,8 @@ namespace Crestron.SimplSharp.Reflection
                 }
                 var info =
                     MemberInfo.Create<MethodInfoImpl>(_Type.GetMethod(name,
-                    bindingAttr, localBinder,
-                    callConvention,
+                    (System.Reflection.BindingFlags)bindingAttr, localBinder,
+                    (System.Reflection.CallingConventions)callConvention,
                     localTypes,
                     localModifiers));
                 if (info == null)
@@ -909,13 +910,14 @@ namespace Crestron.SimplSharp.Reflection
                     i++;
                 }
             }
+            Array.Resize(ref methods, i);
             return methods;
         }
         public override MethodInfo[] GetMethods(BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
             var i = 0;
-            var methodInfos = _Type.GetMethods(bindingAttr);
+            var methodInfos = _Type.GetMethods((System.Reflection.BindingFlags)bindingAttr);
             if (methodInfos == null)
             {
                 return null;
@@ -929,18 +931,19 @@ namespace Crestron.SimplSharp.Reflection
                     i++;
                 }
             }           
+            Array.Resize(ref methods, i);
             return methods;
         }
         public override CType GetNestedType(string name, BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-            var nestedType = MemberInfo.Create<CTypeImpl>(_Type.GetNestedType(name, bindingAttr));
+            var nestedType = MemberInfo.Create<CTypeImpl>(_Type.GetNestedType(name, (System.Reflection.BindingFlags)bindingAttr));
             return nestedType;
         }
         public override CType[] GetNestedTypes(BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-            var nestedTypes = _Type.GetNestedTypes(bindingAttr);
+            var nestedTypes = _Type.GetNestedTypes((System.Reflection.BindingFlags)bindingAttr);
             if (nestedTypes == null)
             {
                 return null;
@@ -969,7 +972,7 @@ namespace Crestron.SimplSharp.Reflection
         public override PropertyInfo[] GetProperties(BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-            var propertyInfos = _Type.GetProperties(bindingAttr);
+            var propertyInfos = _Type.GetProperties((System.Reflection.BindingFlags)bindingAttr);
             if (propertyInfos == null)
             {
                 return null;
@@ -1004,7 +1007,7 @@ namespace Crestron.SimplSharp.Reflection
             try
             {
                 bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-                var info = MemberInfo.Create<PropertyInfoImpl>(_Type.GetProperty(name, bindingAttr));
+                var info = MemberInfo.Create<PropertyInfoImpl>(_Type.GetProperty(name, (System.Reflection.BindingFlags)bindingAttr));
                 if (info == null)
                 {
                     return null;
@@ -1198,7 +1201,7 @@ namespace Crestron.SimplSharp.Reflection
                     localReturnType = (Type)returnType.InnerObject;
                 }
                 var info =
-                    MemberInfo.Create<PropertyInfoImpl>(_Type.GetProperty(name, bindingAttr, localBinder,
+                    MemberInfo.Create<PropertyInfoImpl>(_Type.GetProperty(name, (System.Reflection.BindingFlags)bindingAttr, localBinder,
                     localReturnType,
                     localTypes, localModifiers));
                 if (info == null)
@@ -1274,7 +1277,7 @@ namespace Crestron.SimplSharp.Reflection
 
         public override MemberTypes MemberType
         {
-            get { return _Type.MemberType; }
+            get { return (MemberTypes)_Type.MemberType; }
         }
 
         public override string Name

@@ -32,7 +32,7 @@ namespace Crestron.SimplSharp.Reflection
         {
             get
             {
-            	return _FieldInfo.Attributes;
+            	return (FieldAttributes)_FieldInfo.Attributes;
             }
         }
         public override RuntimeFieldHandle FieldHandle
@@ -148,11 +148,11 @@ namespace Crestron.SimplSharp.Reflection
 
             if (binder != null)
             {
-                _FieldInfo.SetValue(obj, value, invokeAttr, new global::Crestron.SimplSharp.Reflection.BinderInverseWrapper(binder), culture);
+                _FieldInfo.SetValue(obj, value, (System.Reflection.BindingFlags)invokeAttr, new global::Crestron.SimplSharp.Reflection.BinderInverseWrapper(binder), culture);
             }
             else
             {
-                _FieldInfo.SetValue(obj, value, invokeAttr, null, culture);
+                _FieldInfo.SetValue(obj, value, (System.Reflection.BindingFlags)invokeAttr, null, culture);
             }
         }
 
@@ -171,7 +171,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	return _FieldInfo.MemberType;
+            	return (MemberTypes)_FieldInfo.MemberType;
             }
         }
         public override string Name

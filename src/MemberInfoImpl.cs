@@ -38,7 +38,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	return _MemberInfo.MemberType;
+            	return (MemberTypes)_MemberInfo.MemberType;
             }
         }
         public override string Name

@@ -101,7 +101,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	return _MethodInfo.MemberType;
+            	return (MemberTypes)_MethodInfo.MemberType;
             }
         }
         public override string Name
@@ -144,14 +144,14 @@ namespace Crestron.SimplSharp.Reflection
         {
             get
             {
-            	return _MethodInfo.Attributes;
+            	return (MethodAttributes)_MethodInfo.Attributes;
             }
         }
         public override CallingConventions CallingConvention
         {
             get
             {
-            	return _MethodInfo.CallingConvention;
+            	return (CallingConventions)_MethodInfo.CallingConvention;
             }
         }
         public override bool ContainsGenericParameters
@@ -330,8 +330,8 @@ namespace Crestron.SimplSharp.Reflection
 
 
                 if (binder != null)
-	                return _MethodInfo.Invoke(obj, invokeAttr, new global::Crestron.SimplSharp.Reflection.BinderInverseWrapper(binder), parameters, culture);
-                return _MethodInfo.Invoke(obj, invokeAttr, null, parameters, culture);
+	                return _MethodInfo.Invoke(obj, (System.Reflection.BindingFlags)invokeAttr, new global::Crestron.SimplSharp.Reflection.BinderInverseWrapper(binder), parameters, culture);
+                return _MethodInfo.Invoke(obj, (System.Reflection.BindingFlags)invokeAttr, null, parameters, culture);
             }
             catch(System.Reflection.TargetInvocationException e1)
             {

@@ -456,12 +456,12 @@ namespace Crestron.SimplSharp.Reflection {
         /// <summary>
         ///Represents the name for constructors in metadata.
         ///</summary>
-        public static readonly string ConstructorName = null;
+        public static readonly string ConstructorName = System.Reflection.ConstructorInfo.ConstructorName;
         
         /// <summary>
         ///Represents the name of a type constructor in metadata.
         ///</summary>
-        public static readonly string TypeConstructorName = null;
+        public static readonly string TypeConstructorName = System.Reflection.ConstructorInfo.TypeConstructorName;
         
         /// <summary>
         ///Invoke the constructor that takes parameters.
@@ -548,9 +548,9 @@ namespace Crestron.SimplSharp.Reflection {
                 // Binder. A null binder is passed as null, which leaves selection to the runtime's
                 // default binder.
                 if (binder != null) {
-                    return _ConstructorInfo.Invoke(invokeAttr, new BinderInverseWrapper(binder), parameters, culture);
+                    return _ConstructorInfo.Invoke((System.Reflection.BindingFlags)invokeAttr, new BinderInverseWrapper(binder), parameters, culture);
                 } else {
-                    return _ConstructorInfo.Invoke(invokeAttr, null, parameters, culture);
+                    return _ConstructorInfo.Invoke((System.Reflection.BindingFlags)invokeAttr, null, parameters, culture);
                 }
             } catch (System.Reflection.TargetInvocationException ex) {
                 throw new TargetInvocationException(ex.Message, ex.InnerException);
@@ -571,7 +571,7 @@ namespace Crestron.SimplSharp.Reflection {
         
         public override MemberTypes MemberType {
             get {
-                return _ConstructorInfo.MemberType;
+                return (MemberTypes)_ConstructorInfo.MemberType;
             }
         }
         
@@ -609,13 +609,13 @@ namespace Crestron.SimplSharp.Reflection {
         
         public override MethodAttributes Attributes {
             get {
-                return _ConstructorInfo.Attributes;
+                return (MethodAttributes)_ConstructorInfo.Attributes;
             }
         }
         
         public override CallingConventions CallingConvention {
             get {
-                return _ConstructorInfo.CallingConvention;
+                return (CallingConventions)_ConstructorInfo.CallingConvention;
             }
         }
 
@@ -786,9 +786,9 @@ namespace Crestron.SimplSharp.Reflection {
                 }
 
                 if (binder != null) {
-                    return _ConstructorInfo.Invoke(obj, invokeAttr, new BinderInverseWrapper(binder), parameters, culture);
+                    return _ConstructorInfo.Invoke(obj, (System.Reflection.BindingFlags)invokeAttr, new BinderInverseWrapper(binder), parameters, culture);
                 } else {
-                    return _ConstructorInfo.Invoke(obj, invokeAttr, null, parameters, culture);
+                    return _ConstructorInfo.Invoke(obj, (System.Reflection.BindingFlags)invokeAttr, null, parameters, culture);
                 }
             } catch (System.Reflection.TargetInvocationException ex) {
                 throw new TargetInvocationException(ex.Message, ex.InnerException);
@@ -834,7 +834,7 @@ namespace Crestron.SimplSharp.Reflection {
                 fieldInfos = null;
             }
 
-            FieldInfo result = _binder.BindToField(bindingAttr, fieldInfos, value, culture);
+            FieldInfo result = _binder.BindToField((BindingFlags)bindingAttr, fieldInfos, value, culture);
 
             if (result == null) {
                 return null;
@@ -883,7 +883,7 @@ namespace Crestron.SimplSharp.Reflection {
             // args is passed by reference, so any reordering or conversion the wrapped binder
             // makes reaches the runtime. The state it produces comes back through out for a later
             // ReorderArgumentArray call.
-            MethodBase result = _binder.BindToMethod(bindingAttr, methodBases, ref args, mods, culture, names, out state);
+            MethodBase result = _binder.BindToMethod((BindingFlags)bindingAttr, methodBases, ref args, mods, culture, names, out state);
             if (result == null) {
                 return null;
             }
@@ -960,7 +960,7 @@ namespace Crestron.SimplSharp.Reflection {
 
             // As in BindToMethod, the runtime gets back the unwrapped object of whichever wrapper
             // the binder returned, or null.
-            MethodBase result = _binder.SelectMethod(bindingAttr, methodBases, types2, modifiers2);
+            MethodBase result = _binder.SelectMethod((BindingFlags)bindingAttr, methodBases, types2, modifiers2);
             if (result == null) {
                 return null;
             }
@@ -1018,7 +1018,7 @@ namespace Crestron.SimplSharp.Reflection {
             // branches make the same call and unwrap the result the same way.
             PropertyInfo result;
             if (returnType != null) {
-                result = _binder.SelectProperty(bindingAttr, properties, (CType)returnType, indexes2, modifiers2);
+                result = _binder.SelectProperty((BindingFlags)bindingAttr, properties, (CType)returnType, indexes2, modifiers2);
 
                 if (result == null) {
                     return null;
@@ -1026,7 +1026,7 @@ namespace Crestron.SimplSharp.Reflection {
 
                 return (System.Reflection.PropertyInfo)result.InnerObject;
             } else {
-                result = _binder.SelectProperty(bindingAttr, properties, null, indexes2, modifiers2);
+                result = _binder.SelectProperty((BindingFlags)bindingAttr, properties, null, indexes2, modifiers2);
 
                 if (result == null) {
                     return null;
@@ -1178,7 +1178,7 @@ namespace Crestron.SimplSharp.Reflection {
 
         public override EventAttributes Attributes {
             get {
-                return _EventInfo.Attributes;
+                return (EventAttributes)_EventInfo.Attributes;
             }
         }
 
@@ -1252,7 +1252,7 @@ namespace Crestron.SimplSharp.Reflection {
         
         public override MemberTypes MemberType {
             get {
-                return _EventInfo.MemberType;
+                return (MemberTypes)_EventInfo.MemberType;
             }
         }
         
