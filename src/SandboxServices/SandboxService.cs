@@ -255,7 +255,7 @@ namespace SandboxServices
             }
             catch
             {
-                return IsBlackListedClassOrAssembly(constructorName.GetType());
+                return IsBlackListedClassOrAssembly(constructorName.DeclaringType);
             }
         }
 
@@ -282,7 +282,7 @@ namespace SandboxServices
             }
             catch
             {
-                return IsBlackListedClassOrAssembly(methodBaseName.GetType());
+                return IsBlackListedClassOrAssembly(methodBaseName.DeclaringType);
             }
         }
         private static bool IsBlackListedInternal(BlackListOptions blackListAttributes)
