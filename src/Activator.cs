@@ -12,8 +12,7 @@ namespace Crestron.SimplSharp.Reflection
             {
                 if (SandboxService.IsTypeBlackListed(myType.Namespace, myType.Name) || SandboxService.IsBlackListedClassOrAssembly(myType))
                 {
-                    var typeName = myType.FullName;
-                    throw new RestrictionViolationException(typeName);
+                    throw new RestrictionViolationException(myType.FullName);
                 }
             }
             else
@@ -35,8 +34,7 @@ namespace Crestron.SimplSharp.Reflection
             {
                 if (SandboxService.IsTypeBlackListed(myType.Namespace, myType.Name) || SandboxService.IsBlackListedClassOrAssembly(myType))
                 {
-                    var typeName = myType.FullName;
-                    throw new RestrictionViolationException(typeName);
+                    throw new RestrictionViolationException(myType.FullName);
                 }
             }
             return System.Activator.CreateInstance(myType);

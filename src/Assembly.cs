@@ -183,10 +183,7 @@ namespace Crestron.SimplSharp.Reflection
             // Called from inside this method, System.Reflection.Assembly.GetCallingAssembly yields
             // the assembly of the code that called GetExecutingAssembly, not this library's
             // assembly.
-            var assembly = Create(System.Reflection.Assembly.GetCallingAssembly());
-            if (assembly == null)
-                return null;
-            return assembly;
+            return Create(System.Reflection.Assembly.GetCallingAssembly());
         }
 
         public string[] GetManifestResourceNames()
@@ -257,18 +254,12 @@ namespace Crestron.SimplSharp.Reflection
 
         public AssemblyName GetName()
         {
-            var name = AssemblyName.Create(_Assembly.GetName());
-            if (name == null)
-                return null;
-            return name;
+            return AssemblyName.Create(_Assembly.GetName());
         }
 
         public AssemblyName GetName(bool copiedName)
         {
-            var name = AssemblyName.Create(_Assembly.GetName(copiedName));
-            if (name == null)
-                return null;
-            return name;
+            return AssemblyName.Create(_Assembly.GetName(copiedName));
         }
 
         public Assembly GetSatelliteAssembly(CultureInfo culture)
@@ -277,10 +268,7 @@ namespace Crestron.SimplSharp.Reflection
             {
                 // The system satellite lookup runs first. Create then wraps its result, and a null
                 // result passes through as null.
-                var assembly = Create(_Assembly.GetSatelliteAssembly(culture));
-                if (assembly == null)
-                    return null;
-                return assembly;
+                return Create(_Assembly.GetSatelliteAssembly(culture));
             }
             catch (System.IO.FileNotFoundException ex)
             {
@@ -292,10 +280,7 @@ namespace Crestron.SimplSharp.Reflection
         {
             try
             {
-                var assembly = Create(_Assembly.GetSatelliteAssembly(culture, version));
-                if (assembly == null)
-                    return null;
-                return assembly;
+                return Create(_Assembly.GetSatelliteAssembly(culture, version));
             }
             catch (System.IO.FileNotFoundException ex)
             {
@@ -309,8 +294,7 @@ namespace Crestron.SimplSharp.Reflection
             {
                 // MemberInfo.Create wraps the system Type as a CTypeImpl, and the result is
                 // returned as CType.
-                var ret = MemberInfo.Create<CTypeImpl>(_Assembly.GetType(name));
-                return ret;
+                return MemberInfo.Create<CTypeImpl>(_Assembly.GetType(name));
             }
             catch (System.IO.FileNotFoundException ex)
             {
@@ -322,8 +306,7 @@ namespace Crestron.SimplSharp.Reflection
         {
             try
             {
-                var ret = MemberInfo.Create<CTypeImpl>(_Assembly.GetType(name, throwOnError));
-                return ret;
+                return MemberInfo.Create<CTypeImpl>(_Assembly.GetType(name, throwOnError));
             }
             catch (System.IO.FileNotFoundException ex)
             {

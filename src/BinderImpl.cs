@@ -54,10 +54,7 @@ namespace Crestron.SimplSharp.Reflection
                     MatchImpl = null;
                 // The chosen system field is wrapped as a FieldInfoImpl, and a null choice comes
                 // back as null.
-                var ans = MemberInfo.Create<FieldInfoImpl>(_Binder.BindToField((System.Reflection.BindingFlags)bindingAttr, MatchImpl, value, culture));
-                if (ans == null)
-                    return null;
-                return ans;
+                return MemberInfo.Create<FieldInfoImpl>(_Binder.BindToField((System.Reflection.BindingFlags)bindingAttr, MatchImpl, value, culture));
             }
             catch (System.Reflection.AmbiguousMatchException ex)
             {
@@ -104,10 +101,7 @@ namespace Crestron.SimplSharp.Reflection
                     ModifiersImpl = null;
                 // The untyped MemberInfo.Create is used here, and its result is cast to
                 // MethodBase, because the bound method may be a method or a constructor.
-                var ans = (MethodBase)MemberInfo.Create(_Binder.BindToMethod((System.Reflection.BindingFlags)bindingAttr, MatchImpl, ref args, ModifiersImpl, culture, names, out state));
-                if (ans == null)
-                    return null;
-                return ans;
+                return (MethodBase)MemberInfo.Create(_Binder.BindToMethod((System.Reflection.BindingFlags)bindingAttr, MatchImpl, ref args, ModifiersImpl, culture, names, out state));
             }
             catch (System.Reflection.AmbiguousMatchException ex)
             {
@@ -185,10 +179,7 @@ namespace Crestron.SimplSharp.Reflection
                     ModifiersImpl = null;
                 // The selected system method is wrapped through the untyped MemberInfo.Create and
                 // cast to MethodBase, and a null selection is returned as null.
-                var ans = (MethodBase)MemberInfo.Create(_Binder.SelectMethod((System.Reflection.BindingFlags)bindingAttr, MatchImpl, TypesImpl, ModifiersImpl));
-                if (ans == null)
-                    return null;
-                return ans;
+                return (MethodBase)MemberInfo.Create(_Binder.SelectMethod((System.Reflection.BindingFlags)bindingAttr, MatchImpl, TypesImpl, ModifiersImpl));
             }
             catch (System.Reflection.AmbiguousMatchException ex)
             {
@@ -246,17 +237,11 @@ namespace Crestron.SimplSharp.Reflection
                 // unwrapped to its system Type, and a null returnType is passed as null.
                 if (returnType != null)
                 {
-                    var ans = MemberInfo.Create<PropertyInfoImpl>(_Binder.SelectProperty((System.Reflection.BindingFlags)bindingAttr, MatchImpl, (System.Type)returnType.InnerObject, indexesImpl, ModifiersImpl));
-                    if (ans == null)
-                        return null;
-                    return ans;
+                    return MemberInfo.Create<PropertyInfoImpl>(_Binder.SelectProperty((System.Reflection.BindingFlags)bindingAttr, MatchImpl, (System.Type)returnType.InnerObject, indexesImpl, ModifiersImpl));
                 }
                 else
                 {
-                    var ans = MemberInfo.Create<PropertyInfoImpl>(_Binder.SelectProperty((System.Reflection.BindingFlags)bindingAttr, MatchImpl, null, indexesImpl, ModifiersImpl));
-                    if (ans == null)
-                        return null;
-                    return ans;
+                    return MemberInfo.Create<PropertyInfoImpl>(_Binder.SelectProperty((System.Reflection.BindingFlags)bindingAttr, MatchImpl, null, indexesImpl, ModifiersImpl));
                 }
             }
             catch (System.Reflection.AmbiguousMatchException ex)

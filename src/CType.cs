@@ -1077,9 +1077,7 @@ namespace Crestron.SimplSharp.Reflection {
 		public static CType GetTypeFromCLSID (Guid clsid) {
 			// Asks the runtime for the COM type registered under clsid and wraps the answer
 			// through Create, without passing any throwOnError flag.
-			CTypeImpl type = CType.Create<CTypeImpl>(Type.GetTypeFromCLSID(clsid));
-			// The CTypeImpl is returned through its CType base.
-			return type;
+			return CType.Create<CTypeImpl>(Type.GetTypeFromCLSID(clsid));
 		}
 		
 		/// <summary>
@@ -1094,8 +1092,7 @@ namespace Crestron.SimplSharp.Reflection {
 		public static CType GetTypeFromCLSID (Guid clsid, bool throwOnError) {
 			// throwOnError is passed on unchanged. Because there is no try block, any exception
 			// the runtime lookup raises reaches the caller untranslated.
-			CTypeImpl type = CType.Create<CTypeImpl>(Type.GetTypeFromCLSID(clsid, throwOnError));
-			return type;
+			return CType.Create<CTypeImpl>(Type.GetTypeFromCLSID(clsid, throwOnError));
 		}
 		
 		/// <summary>
@@ -1117,8 +1114,7 @@ namespace Crestron.SimplSharp.Reflection {
             // wrapping, so a TargetInvocationException from either one is translated.
             try
             {
-			    CTypeImpl type = CType.Create<CTypeImpl>(Type.GetTypeFromHandle(handle));
-			    return type;
+			    return CType.Create<CTypeImpl>(Type.GetTypeFromHandle(handle));
             }
             catch (System.Reflection.TargetInvocationException ex)
             {
@@ -1142,8 +1138,7 @@ namespace Crestron.SimplSharp.Reflection {
 		public static CType GetTypeFromProgID (string progID) {
 			// Looks the type up by ProgID without a throwOnError flag and wraps the result the
 			// same way as the CLSID factories.
-			CTypeImpl type = CType.Create<CTypeImpl>(Type.GetTypeFromProgID(progID));
-			return type;
+			return CType.Create<CTypeImpl>(Type.GetTypeFromProgID(progID));
 		}
 		
 		/// <summary>
@@ -1160,8 +1155,7 @@ namespace Crestron.SimplSharp.Reflection {
 		public static CType GetTypeFromProgID (string progID, bool throwOnError) {
 			// throwOnError is passed on unchanged, and any runtime exception propagates
 			// untranslated.
-			CTypeImpl type = CType.Create<CTypeImpl>(Type.GetTypeFromProgID(progID, throwOnError));
-			return type;
+			return CType.Create<CTypeImpl>(Type.GetTypeFromProgID(progID, throwOnError));
 		}
 		
 		/// <summary>

@@ -48,8 +48,7 @@ namespace Crestron.SimplSharp.Reflection
                 {
                     throw new RestrictionViolationException(_Type.Assembly.ToString());
                 }
-                var assembly = Assembly.Create(_Type.Assembly);
-                return assembly;
+                return Assembly.Create(_Type.Assembly);
             }
         }
         #endregion
@@ -246,8 +245,7 @@ namespace Crestron.SimplSharp.Reflection
         {
             get
             {
-                var type = MemberInfo.Create<CTypeImpl>(_Type.UnderlyingSystemType);
-                return type;
+                return MemberInfo.Create<CTypeImpl>(_Type.UnderlyingSystemType);
             }
         }
 
@@ -414,8 +412,7 @@ namespace Crestron.SimplSharp.Reflection
         }
         public override CType GetElementType()
         {
-            var eltType = MemberInfo.Create<CTypeImpl>(_Type.GetElementType());
-            return eltType;
+            return MemberInfo.Create<CTypeImpl>(_Type.GetElementType());
         }
         public override EventInfo GetEvent(string name)
         {
@@ -424,8 +421,7 @@ namespace Crestron.SimplSharp.Reflection
             {
                 return null;
             }
-            var eventInfo = MemberInfo.Create<EventInfoImpl>(info);
-            return eventInfo;
+            return MemberInfo.Create<EventInfoImpl>(info);
         }
         public override EventInfo GetEvent(string name, BindingFlags bindingAttr)
         {
@@ -435,8 +431,7 @@ namespace Crestron.SimplSharp.Reflection
             {
                 return null;
             }
-            var eventInfo = MemberInfo.Create<EventInfoImpl>(info);
-            return eventInfo;
+            return MemberInfo.Create<EventInfoImpl>(info);
         }
         public override EventInfo[] GetEvents()
         {
@@ -474,8 +469,7 @@ namespace Crestron.SimplSharp.Reflection
             {
                 return null;
             }
-            var fieldInfo = MemberInfo.Create<FieldInfoImpl>(info);
-            return fieldInfo;
+            return MemberInfo.Create<FieldInfoImpl>(info);
         }
         public override FieldInfo GetField(string name, BindingFlags bindingAttr)
         {
@@ -485,8 +479,7 @@ namespace Crestron.SimplSharp.Reflection
             {
                 return null;
             }
-            var fieldInfo = MemberInfo.Create<FieldInfoImpl>(info);
-            return fieldInfo;
+            return MemberInfo.Create<FieldInfoImpl>(info);
         }
         public override FieldInfo[] GetFields()
         {
@@ -533,12 +526,7 @@ namespace Crestron.SimplSharp.Reflection
         }
         public override CType GetGenericTypeDefinition()
         {
-            var genericTypeDefinition = MemberInfo.Create<CTypeImpl>(_Type.GetGenericTypeDefinition());
-            if (genericTypeDefinition == null)
-            {
-                return null;
-            }
-            return genericTypeDefinition;
+            return MemberInfo.Create<CTypeImpl>(_Type.GetGenericTypeDefinition());
         } 
         public override int GetHashCodeImplementation()
         {
@@ -937,8 +925,7 @@ namespace Crestron.SimplSharp.Reflection
         public override CType GetNestedType(string name, BindingFlags bindingAttr)
         {
             bindingAttr = SandboxService.SanitizeBindingFlags(_Type, bindingAttr);
-            var nestedType = MemberInfo.Create<CTypeImpl>(_Type.GetNestedType(name, (System.Reflection.BindingFlags)bindingAttr));
-            return nestedType;
+            return MemberInfo.Create<CTypeImpl>(_Type.GetNestedType(name, (System.Reflection.BindingFlags)bindingAttr));
         }
         public override CType[] GetNestedTypes(BindingFlags bindingAttr)
         {
@@ -1260,8 +1247,7 @@ namespace Crestron.SimplSharp.Reflection
             {
                 localTypeArguments = null;
             }
-            var makeType = MemberInfo.Create<CTypeImpl>(_Type.MakeGenericType(localTypeArguments));
-            return makeType;
+            return MemberInfo.Create<CTypeImpl>(_Type.MakeGenericType(localTypeArguments));
         }
         public override string ToString()
         {

@@ -46,8 +46,7 @@ namespace Crestron.SimplSharp.Reflection
         {
             get
             {
-            	var val = (CType)_FieldInfo.FieldType;
-				return val;
+            	return (CType)_FieldInfo.FieldType;
             }
         }
         public override bool IsAssembly
@@ -163,8 +162,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	var val = (CType)_FieldInfo.DeclaringType;
-				return val;
+            	return (CType)_FieldInfo.DeclaringType;
             }
         }
         public override MemberTypes MemberType
@@ -185,8 +183,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	var val = (CType)_FieldInfo.ReflectedType;
-				return val;
+            	return (CType)_FieldInfo.ReflectedType;
             }
         }
         public override object[] GetCustomAttributes(

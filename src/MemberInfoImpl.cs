@@ -30,8 +30,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	var val = (CType)_MemberInfo.DeclaringType;
-				return val;
+            	return (CType)_MemberInfo.DeclaringType;
             }
         }
         public override MemberTypes MemberType
@@ -52,8 +51,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	var val = (CType)_MemberInfo.ReflectedType;
-				return val;
+            	return (CType)_MemberInfo.ReflectedType;
             }
         }
         public override object[] GetCustomAttributes(

@@ -37,27 +37,23 @@ namespace Crestron.SimplSharp.Reflection
                     return MemberInfo.Create<CTypeImpl>(typeof(GenericInnerObject));
                 }
 
-                var retval = MemberInfo.Create<CTypeImpl>(_MethodInfo.ReturnType);
-                return retval;
+                return MemberInfo.Create<CTypeImpl>(_MethodInfo.ReturnType);
             }
         }
         public override ICustomAttributeProvider ReturnTypeCustomAttributes
         {
             get
             {
-            	var val = new CustomAttributeProviderConversionClass(_MethodInfo.ReturnTypeCustomAttributes);
-				return val;
+            	return new CustomAttributeProviderConversionClass(_MethodInfo.ReturnTypeCustomAttributes);
             }
         }
         public override MethodInfo GetBaseDefinition()
         {
-        	var val = MemberInfo.Create<MethodInfoImpl>(_MethodInfo.GetBaseDefinition());
-			return val;
+        	return MemberInfo.Create<MethodInfoImpl>(_MethodInfo.GetBaseDefinition());
         }
         public override MethodInfo GetGenericMethodDefinition()
         {
-        	var val = MemberInfo.Create<MethodInfoImpl>(_MethodInfo.GetGenericMethodDefinition());
-			return val;
+        	return MemberInfo.Create<MethodInfoImpl>(_MethodInfo.GetGenericMethodDefinition());
         }
         public override MethodInfo MakeGenericMethod(params CType[] typeArguments)
         {
@@ -82,8 +78,7 @@ namespace Crestron.SimplSharp.Reflection
 			{
 				ta = null;
 			}
-            var val = new MethodInfoImpl(_MethodInfo.MakeGenericMethod(ta));
-			return val;
+            return new MethodInfoImpl(_MethodInfo.MakeGenericMethod(ta));
         }
 
         #endregion MethodInfo members
@@ -93,8 +88,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	var val = (CType)_MethodInfo.DeclaringType;
-				return val;
+            	return (CType)_MethodInfo.DeclaringType;
             }
         }
         public override MemberTypes MemberType
@@ -115,8 +109,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	var val = (CType)_MethodInfo.ReflectedType;
-				return val;
+            	return (CType)_MethodInfo.ReflectedType;
             }
         }
         public override object[] GetCustomAttributes(

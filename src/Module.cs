@@ -97,9 +97,7 @@ namespace Crestron.SimplSharp.Reflection
                 {
                     throw new RestrictionViolationException(_Module.Assembly.ToString());
                 }
-                var retval = Assembly.Create(_Module.Assembly);
-                if (retval == null) return null;
-                return retval;
+                return Assembly.Create(_Module.Assembly);
             }
         }
         public String FullyQualifiedName
@@ -130,8 +128,7 @@ namespace Crestron.SimplSharp.Reflection
         {
 			try
 			{
-				var retval = MemberInfo.Create<CTypeImpl>(_Module.GetType(className));
-				return retval;
+				return MemberInfo.Create<CTypeImpl>(_Module.GetType(className));
 			}
 	        catch(System.Reflection.TargetInvocationException e1)
 	        {

@@ -107,9 +107,7 @@ namespace Crestron.SimplSharp.Reflection
         {
             get
             {
-                var retval = MemberInfo.Create(_ParameterInfo.Member);
-                if (retval == null) return null;
-                return retval;
+                return MemberInfo.Create(_ParameterInfo.Member);
             }
         }
         public String Name
@@ -123,8 +121,7 @@ namespace Crestron.SimplSharp.Reflection
         {
             get
             {
-    			var retval = MemberInfo.Create<CTypeImpl>(_ParameterInfo.ParameterType);
-				return retval;
+    			return MemberInfo.Create<CTypeImpl>(_ParameterInfo.ParameterType);
             }
         }
         public Int32 Position

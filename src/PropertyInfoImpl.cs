@@ -60,8 +60,7 @@ namespace Crestron.SimplSharp.Reflection
         {
             get
             {
-            	var val = (CType)_PropertyInfo.PropertyType;
-				return val;
+            	return (CType)_PropertyInfo.PropertyType;
             }
         }
         public override MethodInfo[] GetAccessors()
@@ -82,13 +81,11 @@ namespace Crestron.SimplSharp.Reflection
         }
         public override MethodInfo GetGetMethod()
         {
-        	var val = MemberInfo.Create<MethodInfoImpl>(_PropertyInfo.GetGetMethod());
-			return val;
+        	return MemberInfo.Create<MethodInfoImpl>(_PropertyInfo.GetGetMethod());
         }
         public override MethodInfo GetGetMethod(bool nonPublic)
         {
-        	var val = MemberInfo.Create<MethodInfoImpl>(_PropertyInfo.GetGetMethod(nonPublic));
-			return val;
+        	return MemberInfo.Create<MethodInfoImpl>(_PropertyInfo.GetGetMethod(nonPublic));
         }
         public override ParameterInfo[] GetIndexParameters()
         {
@@ -104,13 +101,11 @@ namespace Crestron.SimplSharp.Reflection
         }
         public override MethodInfo GetSetMethod()
         {
-        	var val = MemberInfo.Create<MethodInfoImpl>(_PropertyInfo.GetSetMethod());
-			return val;
+        	return MemberInfo.Create<MethodInfoImpl>(_PropertyInfo.GetSetMethod());
         }
         public override MethodInfo GetSetMethod(bool nonPublic)
         {
-        	var val = MemberInfo.Create<MethodInfoImpl>(_PropertyInfo.GetSetMethod(nonPublic));
-			return val;
+        	return MemberInfo.Create<MethodInfoImpl>(_PropertyInfo.GetSetMethod(nonPublic));
         }
         public override object GetValue(object obj, object[] index)
         {
@@ -151,8 +146,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	var val = (CType)_PropertyInfo.DeclaringType;
-				return val;
+            	return (CType)_PropertyInfo.DeclaringType;
             }
         }
         public override MemberTypes MemberType
@@ -173,8 +167,7 @@ namespace Crestron.SimplSharp.Reflection
         {
         	get
             {
-            	var val = (CType)_PropertyInfo.ReflectedType;
-				return val;
+            	return (CType)_PropertyInfo.ReflectedType;
             }
         }
         public override object[] GetCustomAttributes(

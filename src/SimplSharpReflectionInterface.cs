@@ -173,8 +173,8 @@ namespace Crestron.SimplSharp.Reflection {
                         // entry is added: the existing WeakReference is pointed at the replacement
                         // wrapper.
                         if (!wr.IsAlive || wrapperMemberInfo == null) {
-                            T mi = wrapperMemberInfo = new T();
-                            mi.InnerObject = memberInfo;
+                            wrapperMemberInfo = new T();
+                            wrapperMemberInfo.InnerObject = memberInfo;
                             wr.Target = wrapperMemberInfo;
                         }
                     }
