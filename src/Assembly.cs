@@ -218,7 +218,7 @@ namespace Crestron.SimplSharp.Reflection
                 if (type != null)
                     s = _Assembly.GetManifestResourceStream((Type)type.InnerObject, name);
                 else
-                    s = _Assembly.GetManifestResourceStream((Type)null, name);
+                    s = _Assembly.GetManifestResourceStream(null, name);
                 if (s == null)
                     return null;
                 return new MemoryStream(s);

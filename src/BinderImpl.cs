@@ -28,7 +28,7 @@ namespace Crestron.SimplSharp.Reflection
             set { _Binder = value; }
         }
 
-        public override FieldInfo BindToField(BindingFlags bindingAttr, global::Crestron.SimplSharp.Reflection.FieldInfo[] match, object value, CultureInfo culture)
+        public override FieldInfo BindToField(BindingFlags bindingAttr, FieldInfo[] match, object value, CultureInfo culture)
         {
             try
             {

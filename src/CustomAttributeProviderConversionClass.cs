@@ -13,9 +13,9 @@ namespace Crestron.SimplSharp.Reflection
 
 		public CustomAttributeProviderConversionClass(){}
 
-		public CustomAttributeProviderConversionClass(System.Reflection.ICustomAttributeProvider tempVar)
+		public CustomAttributeProviderConversionClass(System.Reflection.ICustomAttributeProvider customAttributeProvider)
 		{
-			_ICustomAttributeProvider = tempVar;
+			_ICustomAttributeProvider = customAttributeProvider;
 		}
 
         #region ICustomAttributeProvider Members

@@ -147,7 +147,7 @@ namespace Crestron.SimplSharp.Reflection
 
             if (binder != null)
             {
-                _FieldInfo.SetValue(obj, value, (System.Reflection.BindingFlags)invokeAttr, new global::Crestron.SimplSharp.Reflection.BinderInverseWrapper(binder), culture);
+                _FieldInfo.SetValue(obj, value, (System.Reflection.BindingFlags)invokeAttr, new BinderInverseWrapper(binder), culture);
             }
             else
             {

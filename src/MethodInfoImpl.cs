@@ -323,7 +323,7 @@ namespace Crestron.SimplSharp.Reflection
 
 
                 if (binder != null)
-	                return _MethodInfo.Invoke(obj, (System.Reflection.BindingFlags)invokeAttr, new global::Crestron.SimplSharp.Reflection.BinderInverseWrapper(binder), parameters, culture);
+	                return _MethodInfo.Invoke(obj, (System.Reflection.BindingFlags)invokeAttr, new BinderInverseWrapper(binder), parameters, culture);
                 return _MethodInfo.Invoke(obj, (System.Reflection.BindingFlags)invokeAttr, null, parameters, culture);
             }
             catch(System.Reflection.TargetInvocationException e1)

@@ -117,7 +117,7 @@ namespace Crestron.SimplSharp.Reflection
 
             if (binder != null)
             {
-                return _PropertyInfo.GetValue(obj, (System.Reflection.BindingFlags)invokeAttr, new global::Crestron.SimplSharp.Reflection.BinderInverseWrapper(binder), index, culture);
+                return _PropertyInfo.GetValue(obj, (System.Reflection.BindingFlags)invokeAttr, new BinderInverseWrapper(binder), index, culture);
             }
             return _PropertyInfo.GetValue(obj, (System.Reflection.BindingFlags)invokeAttr, null, index, culture);
         }
@@ -131,7 +131,7 @@ namespace Crestron.SimplSharp.Reflection
 
             if (binder != null)
             {
-                _PropertyInfo.SetValue(obj, value, (System.Reflection.BindingFlags)invokeAttr, new global::Crestron.SimplSharp.Reflection.BinderInverseWrapper(binder), index, culture);
+                _PropertyInfo.SetValue(obj, value, (System.Reflection.BindingFlags)invokeAttr, new BinderInverseWrapper(binder), index, culture);
             }
             else
             {
